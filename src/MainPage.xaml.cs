@@ -44,11 +44,11 @@ namespace _６分間Walker_WPF__20190317__
         public MainPage()
         {
             InitializeComponent();
-            async();
+            startup();
         }
 
         /// <summary>画面の初期化時に呼び出される</summary>
-        private void async()
+        private void startup()
         {
             timer_reset();
             // The marker is stored only once, and only when it is absent and E_START returns true.
