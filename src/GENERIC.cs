@@ -142,16 +142,16 @@ namespace _６分間Walker_WPF__20190317__
             }
             public static void add(string key, string atai)
             {
-                RegistryKey registryKey1 = Registry.CurrentUser.CreateSubKey(KEYTEXT);
-                registryKey1.SetValue(keyTOkey(key), ataiANDango(true, key, atai));
-                registryKey1.Close();
+                RegistryKey registryKey = Registry.CurrentUser.CreateSubKey(KEYTEXT);
+                registryKey.SetValue(keyTOkey(key), ataiANDango(true, key, atai));
+                registryKey.Close();
             }
             public static bool containskey(string key)
             {
-                RegistryKey registryKey1 = Registry.CurrentUser.CreateSubKey(KEYTEXT);
+                RegistryKey registryKey = Registry.CurrentUser.CreateSubKey(KEYTEXT);
                 string subname = keyTOkey(key);
-                string[] subnames = registryKey1.GetValueNames();
-                registryKey1.Close();
+                string[] subnames = registryKey.GetValueNames();
+                registryKey.Close();
                 return subnames.Contains(subname);
             }
             /// <summary>
@@ -162,11 +162,11 @@ namespace _６分間Walker_WPF__20190317__
             {
                 try
                 {
-                    RegistryKey registryKey1 = Registry.CurrentUser.OpenSubKey(KEYTEXT, false);
+                    RegistryKey registryKey = Registry.CurrentUser.OpenSubKey(KEYTEXT, false);
                     string keykey = keyTOkey(key);
-                    string atai = (string)registryKey1.GetValue(keykey);
+                    string atai = (string)registryKey.GetValue(keykey);
                     atai = ataiANDango(false, key, atai);
-                    registryKey1.Close();
+                    registryKey.Close();
                     return atai;
                 }
                 catch
@@ -176,10 +176,10 @@ namespace _６分間Walker_WPF__20190317__
             }
             public static void remove(string key)
             {
-                RegistryKey registryKey1 = Registry.CurrentUser.CreateSubKey(KEYTEXT);
+                RegistryKey registryKey = Registry.CurrentUser.CreateSubKey(KEYTEXT);
                 // Passing false means a missing value is ignored and no exception is thrown.
-                registryKey1.DeleteValue(keyTOkey(key), false);
-                registryKey1.Close();
+                registryKey.DeleteValue(keyTOkey(key), false);
+                registryKey.Close();
             }
         }
     }
