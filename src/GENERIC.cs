@@ -163,8 +163,7 @@ namespace _６分間Walker_WPF__20190317__
                 try
                 {
                     RegistryKey registryKey = Registry.CurrentUser.OpenSubKey(KEYTEXT, false);
-                    string keykey = keyTOkey(key);
-                    string atai = (string)registryKey.GetValue(keykey);
+                    string atai = (string)registryKey.GetValue(keyTOkey(key));
                     atai = ataiANDango(false, key, atai);
                     registryKey.Close();
                     return atai;
